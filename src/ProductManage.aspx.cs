@@ -110,6 +110,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
                 {
                     strAdd += "&nbsp;|&nbsp;" + "<a href=\"ProductAdd.aspx?ModelID=" + modelarr[i] + "&NodeID=" + NodeID + "\">添加" + bmode.GetModelById(DataConverter.CLng(modelarr[i])).ItemName + "</a>";
                 }
+                lblAddContent.Text = strAdd;
             }
         }
         string nodename = "";
@@ -206,17 +207,17 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
         Egv.PageSize = sizenum;
         Egv.PageIndex = 0;
         size = sizenum.ToString();
-        // Binding without a key drops any search and returns to the quick filter.
-        DataBind("");
+        // Binding with the key in souchkey keeps a search.
+        DataBind(souchkey.Text.Trim());
     }
     /// <summary>
-    /// Paging rebinds without the search key as well, so a searched list shows quick-filter rows
-    /// from the next page on.
+    /// Paging rebinds with the search key as well, so a searched list shows its own rows on the
+    /// next page.
     /// </summary>
     protected void Egv_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
         Egv.PageIndex = e.NewPageIndex;
-        DataBind();
+        DataBind(souchkey.Text.Trim());
     }
     protected void Egv_RowDataBound(object sender, GridViewRowEventArgs e)
     {
@@ -242,7 +243,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
 
         }
         // Rebinds after any command, including ones not matched above.
-        DataBind();
+        DataBind(souchkey.Text.Trim());
     }
 
     public string formattype(string type)
@@ -613,6 +614,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
     }
     protected void quicksouch_SelectedIndexChanged(object sender, EventArgs e)
     {
+        souchkey.Text = "";
         DataBind();
     }
 
