@@ -25,7 +25,7 @@ namespace Controls
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
-            writer.Write("每页 <input type=\"text\" name=\"" + SizeBoxName + "\" value=\"" + PageSize + "\" size=\"3\" onchange=\"this.form.submit()\" /> 条");
+            writer.Write("每页 <input type=\"text\" name=\"" + SizeBoxName + "\" value=\"" + PageSize + "\" size=\"3\" /> 条");
         }
     }
 }
