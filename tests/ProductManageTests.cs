@@ -33,8 +33,8 @@ public class ProductManageTests : IClassFixture<SiteFixture>
     private HttpResponseMessage PostBack(string page, params string[] idValuePairs)
     {
         var form = new Dictionary<string, string>();
-        foreach (Match m in Regex.Matches(page, "<input type=\"(?:hidden|text)\" name=\"([^\"]+)\"(?: id=\"[^\"]*\")? value=\"([^\"]*)\""))
-            form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+        foreach (Match m in Regex.Matches(page, "<input type=\"(?:hidden|text)\"(?: value=\"(?<v>[^\"]*)\")? name=\"([^\"]+)\"(?: id=\"[^\"]*\")?(?: value=\"(?<v>[^\"]*)\")?"))
+            form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups["v"].Value);
         foreach (Match m in Regex.Matches(page, "<select name=\"([^\"]+)\"[^>]*>\\s*(?:<option value[^>]*>[^<]*</option>\\s*)*<option selected=\"selected\" value=\"([^\"]*)\""))
             form[m.Groups[1].Value] = m.Groups[2].Value;
         for (int i = 0; i < idValuePairs.Length; i += 2)
