@@ -251,7 +251,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
         string value = "";
         // 1 gives a blue tick and 0 a red cross. Any other value, including text that does not
         // convert, gives an empty cell.
-        int n = DataConverter.CLng(type.ToString());
+        int n = DataConverter.CLng(type);
         if (n == 1)
         {
             value = "<font color=blue>√</font>";
@@ -360,7 +360,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
     public string forisnew(string type)
     {
         string value = "";
-        int n = DataConverter.CLng(type.ToString());
+        int n = DataConverter.CLng(type);
         if (n == 1)
         {
             value = "<font color=green>新</font>";
@@ -374,7 +374,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
     public string forishot(string type)
     {
         string value = "";
-        int n = DataConverter.CLng(type.ToString());
+        int n = DataConverter.CLng(type);
         if (n == 1)
         {
             value = "<font color=red>热</font>";
@@ -388,7 +388,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
     public string forisbest(string type)
     {
         string value = "";
-        int n = DataConverter.CLng(type.ToString());
+        int n = DataConverter.CLng(type);
         if (n == 1)
         {
             value = "<font color=blue>精</font>";
@@ -583,7 +583,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
         {
             // The redirect carries the ID list but not NodeID or type, so the page reloads with no
             // node selected.
-            Response.Redirect("ProductManage.aspx?id=" + strIDArr.ToString());
+            Response.Redirect("ProductManage.aspx?id=" + strIDArr);
         }
     }
     //批量审核
