@@ -206,7 +206,6 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
         else if (sizenum < 1) { sizenum = Egv.PageSize; }
         Egv.PageSize = sizenum;
         Egv.PageIndex = 0;
-        size = sizenum.ToString();
         // Binding with the key in souchkey keeps a search.
         DataBind(souchkey.Text.Trim());
     }
@@ -302,8 +301,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
     {
         string value = "";
         int n = DataConverter.CLng(id);
-        M_UserProduct proinfo = new M_UserProduct();
-        proinfo = bll.GetproductByid(n);
+        M_UserProduct proinfo = bll.GetproductByid(n);
         // The warning shows when stock has reached the lower limit. For example, stock 5 with
         // StockDown 5 shows "5 [警]" in red, while stock 6 shows plain "6".
         if (proinfo.Stock <= proinfo.StockDown)
@@ -320,9 +318,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
     public string formatnewstype(string type)
     {
         string value = "";
-        int n = DataConverter.CLng(type.ToString());
-        // The switch tests the raw string, not the converted number. So "01" or " 1" fall to the
-        // default label of 销售.
+        // The switch tests the raw string, so "01" or " 1" fall to the default label of 销售.
         switch (type)
         {
             case "1":
@@ -450,8 +446,6 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
     /// </summary>
     protected void souchok_Click(object sender, EventArgs e)
     {
-        // The selected field is read again inside DataBind, so this value goes unused.
-        string table = souchtable.Text;
         string key = souchkey.Text.Trim();
 
         DataBind(key);
@@ -624,8 +618,7 @@ public class manage_UserShopManage_ProductManage : CustomerPageAction
         // example "3,7,12". Null is returned when nothing is ticked.
         if (!string.IsNullOrEmpty(Request.Form["chkSel"]))
         {
-            string selectid = Request.Form["chkSel"];
-            return selectid;
+            return Request.Form["chkSel"];
         }
         return null;
     }
